@@ -10,8 +10,6 @@ using System.IO;
 using Emgu.CV;
 using Emgu.CV.Structure;
 using Emgu.CV.CvEnum;
-using Emgu.Util;
-using Emgu.CV.UI;
 using System.Net;
 using System.Security.Cryptography;
 
@@ -432,7 +430,7 @@ namespace jPicoFishfinder1._0
                     // Each block gives one CSV row: a timestamp, then one SV value per sample,
                     // each followed by a comma.
                     w.WriteLine();
-                    drawEchograph(cBlockBuffer);
+                    Invoke(new Action<short[]>(drawEchograph), cBlockBuffer);
                     
                     
                 }
@@ -527,7 +525,7 @@ namespace jPicoFishfinder1._0
             btnDataLoggin.Enabled = true;
             m_threadLoggin.Resume();
             label3.Text = "Data logging Over";
-            while(!_saveFlag){}
+            while(!_saveFlag){Application.DoEvents();}
 
             // Cleared before the new thread starts so that the next hourly wait blocks until that
             // thread finishes.
@@ -542,7 +540,7 @@ namespace jPicoFishfinder1._0
         }
 
         /// <summary>
-        /// Runs on the logging thread, as does cvImgProc. Each call shifts the old image one pixel
+        /// Runs on the UI thread, invoked by the logging thread, as does cvImgProc. Each call shifts the old image one pixel
         /// left and draws the new block as a column at the right edge.
         /// </summary>
         private void drawEchograph(short[] int16Data)
