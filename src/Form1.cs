@@ -355,9 +355,9 @@ namespace jPicoFishfinder1._0
             //记录数据
             if (!Directory.Exists(@"C:\FishloggerData"))
                 Directory.CreateDirectory(@"C:\FishloggerData");
-            // One file per run of this method, named to the second. Append is false, so a run
-            // starting in the same second overwrites it.
-            TextWriter w = new StreamWriter(@"C:\FishloggerData\" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".csv", false);
+            // One file per run of this method, named to the second. Append is true, so a run
+            // starting in the same second adds its rows to it.
+            TextWriter w = new StreamWriter(@"C:\FishloggerData\" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".csv", true);
             short[] cBlockBuffer = new short[sampleCount];
 
             // Now to the main event, the while loop that takes readings from the unit into the computer.
@@ -461,6 +461,8 @@ namespace jPicoFishfinder1._0
             _logFlag = true;
             btnDataLoggin.Enabled = false;
             btnStopLoggin.Enabled = true;
+            // Cleared so that the next hourly wait blocks until this thread finishes.
+            _saveFlag = false;
             m_threadLoggin = new Thread(new ThreadStart(DataLoggin));
             m_threadLoggin.Start();
             timer2.Enabled = true; //one hour start save file
@@ -468,7 +470,8 @@ namespace jPicoFishfinder1._0
         }
 
         /// <summary>
-        /// The worker ends after its current block and then closes its file.
+        /// The worker ends after its current block and then closes its file. Start stays disabled
+        /// until then, so that a new worker cannot run beside the old one.
         /// </summary>
         private void btnStopLoggin_Click(object sender, EventArgs e)
         {
@@ -477,9 +480,10 @@ namespace jPicoFishfinder1._0
             m_threadLoggin.Suspend();
             _logFlag = false;
             btnStopLoggin.Enabled = false;
-            btnDataLoggin.Enabled = true;
             m_threadLoggin.Resume();
             label3.Text = "Data logging Over";
+            while(!_saveFlag){Application.DoEvents();}
+            btnDataLoggin.Enabled = true;
         }
 
         private void timer1_Tick(object sender, EventArgs e)
@@ -507,8 +511,8 @@ namespace jPicoFishfinder1._0
             DialogResult rslt = MessageBox.Show("Sure to Stop Logging before closing the Application", "Attention", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
             if (rslt == DialogResult.OK)
             {
-
-
+                if (btnStopLoggin.Enabled)
+                    btnStopLoggin_Click(sender, e);
             }
             else
                 e.Cancel = true;
@@ -555,15 +559,19 @@ namespace jPicoFishfinder1._0
             if (pictureBox_echograph.Image == null)//picLocHost中还没被绘图
             {
                 for (int i = 0; i < sampleCount; i++)
-                    g.DrawLine(new Pen(colorbar[int16Data[i]]), xValue, i * pixWidth, xValue, (i + 1) * pixWidth);
+                    using (Pen pen = new Pen(colorbar[int16Data[i]]))
+                        g.DrawLine(pen, xValue, i * pixWidth, xValue, (i + 1) * pixWidth);
             }
             else//已经有图像
             {
                 g.DrawImage(pictureBox_echograph.Image, -1, 0);
                 for (int i = 0; i < sampleCount; i++)
-                    g.DrawLine(new Pen(colorbar[int16Data[i]]), xValue, i * pixWidth, xValue, (i + 1) * pixWidth);
+                    using (Pen pen = new Pen(colorbar[int16Data[i]]))
+                        g.DrawLine(pen, xValue, i * pixWidth, xValue, (i + 1) * pixWidth);
             }
+            Image oldImage = pictureBox_echograph.Image;
             pictureBox_echograph.Image = BMPpicHost;
+            oldImage?.Dispose();
             g.Dispose();
 
             m_cvImgStart += 1;
@@ -688,17 +696,26 @@ namespace jPicoFishfinder1._0
                     ctr_stream.Write(poly[i][j].X.ToString() + ",");
                     ctr_stream.WriteLine(poly[i][j].Y.ToString());
                 }
-
+                maskPoly.Dispose();
             }
             ctr_stream.Close();
             ctr_stream.Dispose();
 
             m_cvBmp.Dispose();
+            sourceImage.Dispose();
+            grayImage.Dispose();
+            DispImg.Dispose();
 
             WebClient myWebClient = new WebClient();
-            // UploadFile is synchronous and throws on network failure. Capture pauses until it
-            // returns. The .ctr file stays on disk either way.
-            myWebClient.UploadFile(m_sUrl, path);
+            // UploadFile is synchronous. Capture pauses until it returns. A failed upload is
+            // skipped; the .ctr file stays on disk either way.
+            try
+            {
+                myWebClient.UploadFile(m_sUrl, path);
+            }
+            catch (WebException)
+            {
+            }
             
         }
         

@@ -57,6 +57,18 @@ namespace jPicoFishfinder.Tests
             WaitFor(() => !Field<Thread>("m_threadLoggin").IsAlive);
         }
 
+        /// <summary>What timer2 does when the hour is up.</summary>
+        public void HourlyTick()
+        {
+            typeof(System.Windows.Forms.Timer).GetMethod("OnTick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Field<System.Windows.Forms.Timer>("timer2"), new object[] { EventArgs.Empty });
+        }
+
+        public int Rows(string folder)
+        {
+            return Files(folder, ".csv").Sum(f => Lines(f).Length);
+        }
+
         public string[] Files(string folder, string extension)
         {
             return Directory.GetFiles(Dir).Select(Path.GetFileName)
@@ -194,6 +206,10 @@ namespace jPicoFishfinder.Tests
                     Assert.Equal(colours[band].ToArgb(), echogram.GetPixel(banded, y).ToArgb());
                     Assert.Equal(Color.Navy.ToArgb(), echogram.GetPixel(2 * newest - 1 - banded, y).ToArgb());
                 }
+
+                int drawn = scope.Blocks;
+                Scope.WaitFor(() => scope.Blocks > drawn);
+                Assert.Throws<ArgumentException>(() => echogram.Width); // the next column released the old bitmap
             }
         }
 
@@ -240,8 +256,7 @@ namespace jPicoFishfinder.Tests
                 Scope.WaitFor(() => DateTime.Now > nextSecond && scope.Blocks >= 1);
                 int before = scope.Blocks;
 
-                typeof(System.Windows.Forms.Timer).GetMethod("OnTick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(scope.Field<System.Windows.Forms.Timer>("timer2"), new object[] { EventArgs.Empty });
+                scope.HourlyTick();
                 Assert.Equal(Logging, scope.Field<Label>("label3").Text);
                 Scope.WaitFor(() => scope.Blocks > before + 1);
                 scope.StopLogging();
@@ -249,7 +264,53 @@ namespace jPicoFishfinder.Tests
                 string[] files = scope.Files("C:\\FishloggerData", ".csv");
                 Assert.Equal(2, files.Length);
                 Assert.All(files, f => Assert.NotEmpty(scope.Lines(f)));
-                Assert.Equal(scope.Blocks, files.Sum(f => scope.Lines(f).Length));
+                Assert.Equal(scope.Blocks, scope.Rows("C:\\FishloggerData"));
+            }
+        }
+
+        [Fact]
+        public void StopThenStartAndTheHourlyTickKeepOneCaptureAtATime()
+        {
+            using (Scope scope = new Scope(Line(i => 100)))
+            {
+                scope.Click("btnDataLoggin");
+                Scope.WaitFor(() => scope.Blocks >= 2);
+                Thread first = scope.Field<Thread>("m_threadLoggin");
+                scope.Click("btnStopLoggin");
+                scope.Click("btnDataLoggin");
+                Assert.False(first.IsAlive);
+
+                Scope.WaitFor(() => scope.Blocks >= 4);
+                Thread second = scope.Field<Thread>("m_threadLoggin");
+                scope.HourlyTick();
+                Assert.False(second.IsAlive);
+                Scope.WaitFor(() => scope.Blocks >= 6);
+                scope.StopLogging();
+
+                Assert.Equal(scope.Blocks, scope.Rows("C:\\FishloggerData")); // no file overwrote another
+            }
+        }
+
+        [Fact]
+        public void ClosingWhileLoggingStopsTheCaptureAndClosesTheFile()
+        {
+            using (Scope scope = new Scope(Line(i => 100)))
+            {
+                scope.Click("btnDataLoggin");
+                Scope.WaitFor(() => scope.Blocks >= 2);
+                Thread thread = scope.Field<Thread>("m_threadLoggin");
+                System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
+                answer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != scope.Form).ToArray())
+                        box.DialogResult = DialogResult.OK; // OK in "Sure to Stop Logging before closing"
+                };
+                scope.Form.Close();
+                answer.Dispose();
+
+                Assert.True(scope.Form.IsDisposed);
+                Assert.False(thread.IsAlive);
+                Assert.Equal(scope.Blocks, scope.Rows("C:\\FishloggerData"));
             }
         }
 
@@ -294,6 +355,20 @@ namespace jPicoFishfinder.Tests
                     Assert.InRange(point[1], (int)(300 * rowHeight), (int)(340 * rowHeight));
                 });
                 Assert.Equal(6, lines.Length);
+            }
+        }
+
+        [Fact]
+        public void UnreachableServerLeavesTheContoursOnDiskAndLoggingRunning()
+        {
+            using (Scope scope = new Scope(Line(i => i >= 300 && i < 340 ? 200 : 0)))
+            {
+                new UploadServer().Dispose(); // the proxy now points at its closed port
+                scope.Click("btnDataLoggin");
+                Scope.WaitFor(() => scope.Files("C:\\Telesounder_Data", ".ctr").Length == 1 && scope.Blocks >= 1, 120);
+                scope.StopLogging();
+
+                Assert.Equal(800 + scope.Blocks, scope.Rows("C:\\FishloggerData"));
             }
         }
 

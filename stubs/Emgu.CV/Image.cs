@@ -10,7 +10,7 @@ using Emgu.CV.Structure;
 
 namespace Emgu.CV
 {
-    public class Image<TColor, TDepth> where TColor : struct, IColor
+    public class Image<TColor, TDepth> : IDisposable where TColor : struct, IColor
     {
         // Clockwise on screen (y grows downwards), starting east.
         private static readonly Point[] Steps =
@@ -59,6 +59,13 @@ namespace Emgu.CV
                     else
                         Array.Copy(bgra, p, _data, i, 3);
                 }
+        }
+
+        /// <summary>
+        /// The pixels are managed memory, which the garbage collector frees.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         public Size Size { get; private set; }
