@@ -32,7 +32,7 @@ namespace jPicoFishfinder1._0
         private Thread m_threadLoggin;
         private string m_sUrl = "http://upload-server.example/echo/upload.php";
         private Thread m_threadcvImg;
-        private Point m_pLetfTop;
+        private Point m_pLeftTop;
         private Point m_pRightBottom;
         private Bitmap m_cvBmp;
         private int m_cvImgStart = 0;
@@ -583,8 +583,8 @@ namespace jPicoFishfinder1._0
                 // Clone gives cvImgProc its own copy, so later columns do not change the analysed
                 // image.
                 m_cvBmp = (Bitmap)BMPpicHost.Clone();
-                m_pLetfTop.X = 0;
-                m_pLetfTop.Y = 0;
+                m_pLeftTop.X = 0;
+                m_pLeftTop.Y = 0;
                 m_pRightBottom.X = 800;
                 m_pRightBottom.Y = 600;
                 cvImgProc();
@@ -625,7 +625,7 @@ namespace jPicoFishfinder1._0
         }
         public void cvImgProc()
         {
-            Rectangle m_Rect = new Rectangle(m_pLetfTop.X, m_pLetfTop.Y, m_pRightBottom.X - m_pLetfTop.X, m_pRightBottom.Y - m_pLetfTop.Y);
+            Rectangle m_Rect = new Rectangle(m_pLeftTop.X, m_pLeftTop.Y, m_pRightBottom.X - m_pLeftTop.X, m_pRightBottom.Y - m_pLeftTop.Y);
             //生成Emgu图片
             //图像转换成emgu image
             Image<Bgr, Byte> sourceImage = new Image<Bgr, Byte>(m_cvBmp);
