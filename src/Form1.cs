@@ -260,17 +260,17 @@ namespace jPicoFishfinder1._0
             status = Imports.SetPulseWidthQualifier(_handle, pwq.conditions, pwq.nConditions, pwq.direction, pwq.lower, pwq.upper, pwq.type);
             return status;
         }
-        private int adc_to_mv(int raw, int ch)
+        private int adc_to_mv(int raw, int range)
         {
-            // ch indexes inputRanges, so callers pass the channel's range enum cast to int, not a
+            // range indexes inputRanges, so callers pass the channel's range enum cast to int, not a
             // channel number. Full scale 32764 counts equals the range in millivolts: raw 16382 on
             // the 5000 entry gives 2500 mV. Integer division truncates toward zero.
-            return (raw * (int)inputRanges[ch]) / 32764;
+            return (raw * inputRanges[range]) / 32764;
         }
-        private short mv_to_adc(short mv, short ch)
+        private short mv_to_adc(short mv, short range)
         {
             // Inverse of adc_to_mv: 1000 mV on the 5000 entry gives 32764000 / 5000 = 6552 counts.
-            return (short)((mv * 32764) / (int)inputRanges[ch]);
+            return (short)((mv * 32764) / inputRanges[range]);
         }
         private void SetBlockTrigger()
         {
