@@ -456,7 +456,7 @@ namespace jPicoFishfinder1._0
             initAD2SV();
             gBox_AD2SV.Enabled = false;
             second = 0;
-            label1.Text = new DateTime(second * 10000000).ToLongTimeString();//限定最长为24小时
+            label1.Text = new DateTime(second * TimeSpan.TicksPerSecond).ToLongTimeString();//限定最长为24小时
             _logFlag = true;
             btnDataLoggin.Enabled = false;
             btnStopLoggin.Enabled = true;
@@ -490,7 +490,7 @@ namespace jPicoFishfinder1._0
             // second starts at 10 and timer1 ticks every 1000 ms, so logging starts by itself
             // about 10 s after launch, with the same steps as btnDataLoggin_Click.
             second--;
-            label1.Text = new DateTime(second * 10000000).ToLongTimeString();//限定最长为24小时
+            label1.Text = new DateTime(second * TimeSpan.TicksPerSecond).ToLongTimeString();//限定最长为24小时
             if (second == 0)
             {
                 timer1.Enabled = false;//down10 seconds stop
