@@ -653,7 +653,6 @@ namespace jPicoFishfinder1._0
                         mygray[j, i] = new Gray(0);//黑
             Contour<Point> contours;
             List<Contour<Point>> poly = new List<Contour<Point>>();
-            int index = 0;
             // External retrieval returns only outer boundaries, so holes inside a region add no
             // contours. Points are in full-image coordinates because grayImage is full size.
             contours = grayImage.FindContours(CHAIN_APPROX_METHOD.CV_CHAIN_APPROX_SIMPLE, RETR_TYPE.CV_RETR_EXTERNAL);
@@ -668,7 +667,6 @@ namespace jPicoFishfinder1._0
 
                     DispImg.Draw(contours, new Bgr(Color.Red), 1);
                 }
-                index++;
             }
 
             //存储该cvImg的轮廓信息
@@ -685,7 +683,6 @@ namespace jPicoFishfinder1._0
                 // Thickness -1 fills the contour, so the average covers its interior, not only the
                 // outline.
                 maskPoly.Draw(poly[i], new Gray(255), -1);
-                sourceImage.GetAverage(maskPoly);
                 ctr_stream.Write(poly[i].Total.ToString() + ",");
                 ctr_stream.Write(sourceImage.GetAverage(maskPoly).Blue.ToString()+",");
                 ctr_stream.Write(sourceImage.GetAverage(maskPoly).Green.ToString() + ",");
