@@ -579,7 +579,6 @@ namespace jPicoFishfinder1._0
             if (m_cvImgStart >= 800 && chkBox_Send2Server.Checked)
             {
                 m_cvImgStart = 0;
-                m_cvBmp = new System.Drawing.Bitmap(pictureBox_echograph.Width, pictureBox_echograph.Height);
                 // Clone gives cvImgProc its own copy, so later columns do not change the analysed
                 // image.
                 m_cvBmp = (Bitmap)BMPpicHost.Clone();
